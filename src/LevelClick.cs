@@ -1,0 +1,122 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LevelClick : MonoBehaviour {
+
+    public GameObject loadingImage;
+    public GameObject control;
+    public GameObject exit;
+    public Toggle toggle;
+    public Toggle toggle1;
+    public static bool tut;
+    bool flag ;
+    /// <summary>
+    /// Leaving a level destroys its banner, which is held by the PlayerController on "Sphere". The
+    /// menu, scene 0, has no Sphere, so the lookup runs only when leaving a level.
+    /// </summary>
+    public void LoadScene(int level)
+    {
+        if (Application.loadedLevel != 0)
+        {
+            GameObject g = GameObject.Find("Sphere");
+            PlayerController p = g.GetComponent<PlayerController>();
+            p.bannerView.Destroy();
+        }
+        control.SetActive(false);
+        loadingImage.SetActive(true);
+        Application.LoadLevel(level);
+    }
+
+    void close()
+    {
+        exit.SetActive(false);
+    }
+    void Update()
+    {
+        if (SystemInfo.deviceType == DeviceType.Handheld)
+        {
+            if (Application.loadedLevel == 0)
+            {
+                if (Input.GetKey("escape"))
+                {
+                    exit.SetActive(true);
+                    // The first Escape only shows the exit panel and sets flag. A later press
+                    // quits. close hides the panel after 3 seconds.
+                    if (flag) {
+                        Application.Quit();
+                    }
+                    flag = true;
+                    Invoke("close", 3);
+                }
+
+            }
+            // In scenes 1 to 3, Escape returns to the menu and shows the loading image first.
+            if (Application.loadedLevel == 1 || Application.loadedLevel == 2||Application.loadedLevel == 3)
+            {
+                if (Input.GetKey("escape"))
+                {
+                    loadingImage.SetActive(true);
+                    Application.LoadLevel(0);
+                }
+
+            }
+            
+        }
+        else {
+            if (Application.loadedLevel == 0)
+            {
+                if (Input.GetKeyDown(KeyCode.Escape))
+                {
+                    exit.SetActive(true);
+                    if (flag)
+                    {
+                        Application.Quit();
+                    }
+                    flag = true;
+                    Invoke("close", 3);
+                }
+
+            }
+            if (Application.loadedLevel == 1 || Application.loadedLevel == 2 || Application.loadedLevel == 3)
+            {
+                if (Input.GetKeyDown(KeyCode.Escape))
+                {
+                    loadingImage.SetActive(true);
+                    Application.LoadLevel(0);
+                }
+
+            }
+        
+        }
+    }
+
+    // Use this for initialization
+    void Start () {
+        if (Application.loadedLevel == 0) {
+            tut = true;
+        }
+	    // A stored value above 1 means off. Any other stored value means on. With no key, the
+	    // toggle keeps its scene setting.
+	    if((PlayerPrefs.HasKey("music"))){
+            int tmp=PlayerPrefs.GetInt("music") ;
+            if (tmp > 1)
+            {
+                toggle.isOn = false;
+            }
+            else {
+                toggle.isOn = true;
+            }
+        }
+        if ((PlayerPrefs.HasKey("sound")))
+        {
+            int tmp = PlayerPrefs.GetInt("sound");
+            if (tmp > 1)
+            {
+                toggle1.isOn = false;
+            }
+            else {
+                toggle1.isOn = true;
+            }
+        }
+	}
+}

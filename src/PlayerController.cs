@@ -130,7 +130,7 @@ public class PlayerController : MonoBehaviour {
     }
 	void FixedUpdate()
 	{
-        if (SystemInfo.deviceType == DeviceType.Handheld)
+        if (SystemInfo.deviceType != DeviceType.Handheld)
         {
             float moveHorizontal = Input.GetAxis("Horizontal");
             float moveVertical = Input.GetAxis("Vertical");

@@ -37,7 +37,7 @@ public class LevelClick : MonoBehaviour {
         {
             if (Application.loadedLevel == 0)
             {
-                if (Input.GetKey("escape"))
+                if (Input.GetKeyDown(KeyCode.Escape))
                 {
                     exit.SetActive(true);
                     // The first Escape only shows the exit panel and sets flag. A later press
@@ -55,6 +55,7 @@ public class LevelClick : MonoBehaviour {
             {
                 if (Input.GetKey("escape"))
                 {
+                    GameObject.Find("Sphere").GetComponent<PlayerController>().bannerView.Destroy();
                     loadingImage.SetActive(true);
                     Application.LoadLevel(0);
                 }
@@ -81,6 +82,7 @@ public class LevelClick : MonoBehaviour {
             {
                 if (Input.GetKeyDown(KeyCode.Escape))
                 {
+                    GameObject.Find("Sphere").GetComponent<PlayerController>().bannerView.Destroy();
                     loadingImage.SetActive(true);
                     Application.LoadLevel(0);
                 }

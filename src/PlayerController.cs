@@ -93,8 +93,8 @@ public class PlayerController : MonoBehaviour {
 			}
 		}
 		switchoff();
-		// The integer Random.Range excludes its maximum, so ran is 1 to 9.
-		int ran = Random.Range(1, 10);
+		// The integer Random.Range excludes its maximum, so ran is 1 to 10.
+		int ran = Random.Range(1, 11);
 		switchon(ran);
 		// Same rule as the menu toggles: a stored value above 1 mutes, otherwise full volume.
 		if ((PlayerPrefs.HasKey("music")))
@@ -171,7 +171,7 @@ public class PlayerController : MonoBehaviour {
             audio.Play();
             // switchoff clears all ten objects, so at most one is active after switchon.
             switchoff();
-			int ran = Random.Range(1, 10);
+			int ran = Random.Range(1, 11);
 			int pos=0;
 			switchon(ran);
 			// After each pickup the player goes back to the level's start line. Level 1 uses x = 0

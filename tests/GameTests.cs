@@ -118,21 +118,23 @@ public class GameTests
         Assert.True(Engine.quit);
         Load(3);
         var loading = Example.click.loadingImage;
+        var banner = Player.bannerView;
         Example.Escape();
         Assert.True(loading.activeSelf);
+        Assert.Equal("destroyed", banner.state);
         Assert.Equal(0, Application.loadedLevel);
     }
 
-    [Theory]
-    [InlineData(DeviceType.Handheld, true)]
-    [InlineData(DeviceType.Desktop, false)]
-    public void EscapeHeldCountsOnlyOnAHandheld(DeviceType device, bool shown)
+    [Fact]
+    public void BackHeldOnAHandheldOnlyShowsTheExitPanel()
     {
-        SystemInfo.deviceType = device;
+        SystemInfo.deviceType = DeviceType.Handheld;
         Load(0);
+        Example.Escape();
         Input.held.Add(KeyCode.Escape);
         Engine.Frame();
-        Assert.Equal(shown, Example.click.exit.activeSelf);
+        Assert.True(Example.click.exit.activeSelf);
+        Assert.False(Engine.quit);
     }
 
     [Fact]
@@ -171,7 +173,6 @@ public class GameTests
         Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
         Assert.Equal("Best:7", Player.bestText.text);
         Assert.Single(Shown);
-        Assert.False(Example.pickups[9].activeSelf);
     }
 
     [Theory]

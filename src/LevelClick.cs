@@ -18,9 +18,7 @@ public class LevelClick : MonoBehaviour {
     {
         if (Application.loadedLevel != 0)
         {
-            GameObject g = GameObject.Find("Sphere");
-            PlayerController p = g.GetComponent<PlayerController>();
-            p.bannerView.Destroy();
+            GameObject.Find("Sphere").GetComponent<PlayerController>().bannerView.Destroy();
         }
         control.SetActive(false);
         loadingImage.SetActive(true);

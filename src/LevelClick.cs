@@ -98,8 +98,7 @@ public class LevelClick : MonoBehaviour {
 	    // A stored value above 1 means off. Any other stored value means on. With no key, the
 	    // toggle keeps its scene setting.
 	    if((PlayerPrefs.HasKey("music"))){
-            int tmp=PlayerPrefs.GetInt("music") ;
-            if (tmp > 1)
+            if (PlayerPrefs.GetInt("music") > 1)
             {
                 toggle.isOn = false;
             }
@@ -109,8 +108,7 @@ public class LevelClick : MonoBehaviour {
         }
         if ((PlayerPrefs.HasKey("sound")))
         {
-            int tmp = PlayerPrefs.GetInt("sound");
-            if (tmp > 1)
+            if (PlayerPrefs.GetInt("sound") > 1)
             {
                 toggle1.isOn = false;
             }

@@ -99,8 +99,7 @@ public class PlayerController : MonoBehaviour {
 		// Same rule as the menu toggles: a stored value above 1 mutes, otherwise full volume.
 		if ((PlayerPrefs.HasKey("music")))
 		{
-			int tmp = PlayerPrefs.GetInt("music");
-			if (tmp > 1)
+			if (PlayerPrefs.GetInt("music") > 1)
 			{
 				music.volume = 0;
 			}
@@ -111,8 +110,7 @@ public class PlayerController : MonoBehaviour {
 		}        
 		if ((PlayerPrefs.HasKey("sound")))
 		{
-			int tmp = PlayerPrefs.GetInt("sound");
-			if (tmp > 1)
+			if (PlayerPrefs.GetInt("sound") > 1)
 			{
 				audio.volume = 0;
 			}

@@ -97,7 +97,7 @@ public class LevelClick : MonoBehaviour {
         }
 	    // A stored value above 1 means off. Any other stored value means on. With no key, the
 	    // toggle keeps its scene setting.
-	    if((PlayerPrefs.HasKey("music"))){
+	    if(PlayerPrefs.HasKey("music")){
             if (PlayerPrefs.GetInt("music") > 1)
             {
                 toggle.isOn = false;
@@ -106,7 +106,7 @@ public class LevelClick : MonoBehaviour {
                 toggle.isOn = true;
             }
         }
-        if ((PlayerPrefs.HasKey("sound")))
+        if (PlayerPrefs.HasKey("sound"))
         {
             if (PlayerPrefs.GetInt("sound") > 1)
             {

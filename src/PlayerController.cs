@@ -61,7 +61,7 @@ public class PlayerController : MonoBehaviour {
         // here and written at game over.
         if (Application.loadedLevel == 1)
         {
-            if ((PlayerPrefs.HasKey("best")))
+            if (PlayerPrefs.HasKey("best"))
             {
                 bestText.text = "Best:" + PlayerPrefs.GetInt("best");
             }
@@ -72,7 +72,7 @@ public class PlayerController : MonoBehaviour {
         }
 
 		else if(Application.loadedLevel == 2){
-			if ((PlayerPrefs.HasKey("best1")))
+			if (PlayerPrefs.HasKey("best1"))
 			{
 				bestText.text = "Best:" + PlayerPrefs.GetInt("best1");
 			}
@@ -83,7 +83,7 @@ public class PlayerController : MonoBehaviour {
 		}
 
 		else if(Application.loadedLevel == 3){
-			if ((PlayerPrefs.HasKey("best2")))
+			if (PlayerPrefs.HasKey("best2"))
 			{
 				bestText.text = "Best:" + PlayerPrefs.GetInt("best2");
 			}
@@ -97,7 +97,7 @@ public class PlayerController : MonoBehaviour {
 		int ran = Random.Range(1, 11);
 		switchon(ran);
 		// Same rule as the menu toggles: a stored value above 1 mutes, otherwise full volume.
-		if ((PlayerPrefs.HasKey("music")))
+		if (PlayerPrefs.HasKey("music"))
 		{
 			if (PlayerPrefs.GetInt("music") > 1)
 			{
@@ -108,7 +108,7 @@ public class PlayerController : MonoBehaviour {
 				music.volume =1;
 			}
 		}        
-		if ((PlayerPrefs.HasKey("sound")))
+		if (PlayerPrefs.HasKey("sound"))
 		{
 			if (PlayerPrefs.GetInt("sound") > 1)
 			{
@@ -203,7 +203,7 @@ public class PlayerController : MonoBehaviour {
                 RequestInterstitial();
             }
 			if (Application.loadedLevel == 1) {
-				if ((PlayerPrefs.HasKey ("best"))) {
+				if (PlayerPrefs.HasKey ("best")) {
 					int high = PlayerPrefs.GetInt ("best");
 					// The stored best becomes max(stored, count). The "New:" label appears only
 					// when count beats it. A first-ever result is saved without that label.
@@ -219,7 +219,7 @@ public class PlayerController : MonoBehaviour {
 			}
             else if (Application.loadedLevel == 2)
             {
-                if ((PlayerPrefs.HasKey("best1")))
+                if (PlayerPrefs.HasKey("best1"))
                 {
                     int high = PlayerPrefs.GetInt("best1");
                     PlayerPrefs.DeleteKey("best1");
@@ -237,7 +237,7 @@ public class PlayerController : MonoBehaviour {
             }
             else if (Application.loadedLevel == 3)
             {
-                if ((PlayerPrefs.HasKey("best2")))
+                if (PlayerPrefs.HasKey("best2"))
                 {
                     int high = PlayerPrefs.GetInt("best2");
                     PlayerPrefs.DeleteKey("best2");

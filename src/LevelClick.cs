@@ -9,7 +9,7 @@ public class LevelClick : MonoBehaviour {
     public Toggle toggle;
     public Toggle toggle1;
     public static bool tut;
-    bool flag ;
+    bool escapePressed ;
     /// <summary>
     /// Leaving a level destroys its banner, which is held by the PlayerController on "Sphere". The
     /// menu, scene 0, has no Sphere, so the lookup runs only when leaving a level.
@@ -38,12 +38,12 @@ public class LevelClick : MonoBehaviour {
                 if (Input.GetKeyDown(KeyCode.Escape))
                 {
                     exit.SetActive(true);
-                    // The first Escape only shows the exit panel and sets flag. A later press
-                    // quits. close hides the panel after 3 seconds.
-                    if (flag) {
+                    // The first Escape only shows the exit panel and sets escapePressed. A later
+                    // press quits. close hides the panel after 3 seconds.
+                    if (escapePressed) {
                         Application.Quit();
                     }
-                    flag = true;
+                    escapePressed = true;
                     Invoke("close", 3);
                 }
 
@@ -67,11 +67,11 @@ public class LevelClick : MonoBehaviour {
                 if (Input.GetKeyDown(KeyCode.Escape))
                 {
                     exit.SetActive(true);
-                    if (flag)
+                    if (escapePressed)
                     {
                         Application.Quit();
                     }
-                    flag = true;
+                    escapePressed = true;
                     Invoke("close", 3);
                 }
 
